@@ -1,0 +1,6 @@
+namespace IxdaFen
+{
+    public class SerialPacket
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace EvneVia.V2
+{
+    public class enpkgResetDevice
+    {
+        public enpkgResetDevice()
+        { }
+    }
+}

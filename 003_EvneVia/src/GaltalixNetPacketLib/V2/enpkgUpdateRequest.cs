@@ -1,0 +1,12 @@
+namespace EvneVia.V2
+{
+    public enum _DXDCNET_UPDATE_MODE : byte
+    {
+        T_UPDATE_SELF=0x00,
+        T_UPDATE_SELF_BOOT=0X01,
+        T_UPDATE_DECODER_MCU_PART=0X04,
+        T_UPDATE_DECODER_MCU_MAIN = 0X05,
+        T_UPDATE_DECODER_FLASH = 0X06,
+        T_UPDATE_DECODER_FLASH_ERASE =0X07
+    }
+}
