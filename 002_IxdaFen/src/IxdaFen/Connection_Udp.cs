@@ -59,7 +59,8 @@ namespace IxdaFen
             uint IOC_IN = 0x80000000;
             uint IOC_VENDOR = 0x18000000;
             uint SIO_UDP_CONNRESET = IOC_IN | IOC_VENDOR | 12;
-            udpSocket.IOControl((int)SIO_UDP_CONNRESET, new byte[] { Convert.ToByte(false) }, null);
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                udpSocket.IOControl((int)SIO_UDP_CONNRESET, new byte[] { Convert.ToByte(false) }, null);
             udpSocket.Bind(ipLocalPoint);
             Console.Out.WriteLine("建立UDP监听在{0}:{1}", ipLocalPoint.Address.ToString(), ipLocalPoint.Port);
             isConnected = true;

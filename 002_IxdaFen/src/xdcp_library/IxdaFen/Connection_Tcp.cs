@@ -1,4 +1,3 @@
-using EvneVia.DCC;
 using EvneVia.V3;
 using System;
 using System.Collections;

@@ -5,7 +5,7 @@ namespace EvneVia.V3
     public class enpkgLocoControlRequestAck : GaltalixNet_Packet
     {
 
-        public enpkgLocoControlRequestAck(bool long_address, UInt16 address, byte throttle) : base(9)
+        public enpkgLocoControlRequestAck(bool long_address, UInt16 address, byte throttle) : base(10)
         {
             this.Device_Type = _DXDCNET_DEVICE_TYPE.T_COMMAND_STATION;
             this.Device_Address = 0;
