@@ -342,6 +342,14 @@ namespace PellaVel.Controls
         /// </summary>
         private void runlight()
         {
+            for (int i = 1; i <= light_end; i++)
+            {
+                ushort address = (ushort)(((card - 1) * 32) + i);
+                SendControl(address, true);
+                Thread.Sleep(light_delay);
+                SendControl(address, false);
+                Thread.Sleep(light_delay);
+            }
         }
     }
 }

@@ -266,6 +266,18 @@ namespace PellaVel.Controls
 
                     SetStatus(str_status);
                     break;
+
+                case _DXDCNET_DEVICE_TYPE.T_FEEDBACK:
+                    SetStatus(value.BLOCK_STATUS);
+                    break;
+
+                case _DXDCNET_DEVICE_TYPE.T_IR_SEND:
+                    text_V1.Text = value.IR_SET_V.ToString("00.00");
+                    text_V2.Text = value.IR_OUT_V.ToString("00.00");
+                    text_V3.Text = value.IR_OUT_A.ToString("00.00");
+                    text_V4.Text = "00.00";
+                    SetStatus(value.IR_STATUS);
+                    break;
             }
         }
 
@@ -279,6 +291,7 @@ namespace PellaVel.Controls
 
         private void SetStatus(ushort vl)
         {
+            txt_status.Text = Convert.ToString(vl, 2);
         }
 
         private void SetStatus(uint vl)
