@@ -116,19 +116,20 @@ namespace PellaVel.Tests
                 NetworkStream stream = client.GetStream();
                 stream.ReadTimeout = 5000;
 
-                byte[] packet = new enpkgAccessoryControl(1, 9, true, false).Data;
-                stream.Write(packet, 0, packet.Length);
-                Assert.True(Loopback.WaitFor(() => received.Count == 1));
-                Assert.Equal(packet, received.Single().Packet.Data);
-                Assert.Equal(client.Client.LocalEndPoint, received.Single().Remote);
-
+                // 连接被接受 (进入连接池) 之后 Send 才返回 true
                 byte[] answer = new enpkgSwitchControl(1, 3, true).Data;
-                Assert.True(server.Send(answer));
+                Assert.True(Loopback.WaitFor(() => server.Send(answer)));
                 byte[] buffer = new byte[64];
                 int count = 0;
                 while (count < answer.Length)
                     count += stream.Read(buffer, count, buffer.Length - count);
                 Assert.Equal(answer, buffer.Take(count).ToArray());
+
+                byte[] packet = new enpkgAccessoryControl(1, 9, true, false).Data;
+                stream.Write(packet, 0, packet.Length);
+                Assert.True(Loopback.WaitFor(() => received.Count == 1));
+                Assert.Equal(packet, received.Single().Packet.Data);
+                Assert.Equal(client.Client.LocalEndPoint, received.Single().Remote);
 
                 server.CloseConnection();
                 Assert.False(server.IsConnected);
