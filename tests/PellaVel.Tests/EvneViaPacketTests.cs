@@ -32,10 +32,15 @@ namespace PellaVel.Tests
             Assert.True(ChecksumHolds(pkg));
             Assert.Equal("FF FF 16 05 22 07 03 35", pkg.ToDataString());
 
-            // 类型与长度共用一个字节, 互不覆盖; 超过 16 的长度不写入
+            // 类型与长度共用一个字节, 互不覆盖; 超过 15 的长度不写入 (旧版本亦然)
             pkg.Device_Type = _DXDCNET_DEVICE_TYPE.T_SPECIAL;
             pkg.Packet_Length = 17;
             Assert.Equal(0xF6, pkg.Data[2]);
+            pkg.Packet_Length = 16;
+            Assert.Equal(0xF6, pkg.Data[2]);
+            EvneVia.V1.GaltalixNet_Packet v1 = new EvneVia.V1.GaltalixNet_Packet();
+            v1.Packet_Length = 16;
+            Assert.Equal(0, v1.Data[2]);
 
             enpkgAccessoryControl acc = new enpkgAccessoryControl(1, 300, true, false);
             Assert.Equal("附件控制-模块：1-端口：300-状态：True-方向：False[" + acc.ToDataString() + "]", acc.ToString());
@@ -119,6 +124,15 @@ namespace PellaVel.Tests
             enpkgLocoControlRequestAck ackRead = new enpkgLocoControlRequestAck(Received(ack.Data));
             Assert.Equal(1000, ackRead.Loco_Address);
             Assert.Equal(5, ackRead.Throttle_Address);
+
+            // 长地址的高位写入 Data[5] 并保留长地址标志; 旧版本同样
+            enpkgLocoControlAck controlAck = new enpkgLocoControlAck(Received(new enpkgLocoControlAck(true, 1000, 5).Data));
+            Assert.True(controlAck.Is_Long_Address);
+            Assert.Equal(1000, controlAck.Loco_Address);
+            Assert.Equal(1000, new EvneVia.V2.enpkgLocoControlAck(true, 1000, 5).Loco_Address);
+            EvneVia.V2.enpkgLocoControlRequestAck v2Ack = new EvneVia.V2.enpkgLocoControlRequestAck(true, 1000, 5);
+            Assert.Equal(10, v2Ack.Data.Length);
+            Assert.Equal(5, v2Ack.Throttle_Address);
 
             enpkgLocoControlRequest request = new enpkgLocoControlRequest(2, true, 300);
             Assert.Equal(_DXDCNET_COMMAND_TYPE.T_COMMAND_LOCO_CONTROL_REQUEST, request.Command_Type);
@@ -276,8 +290,9 @@ namespace PellaVel.Tests
         [Fact]
         public void DccPacket_LengthFollowsPayload()
         {
-            enpkgDccPacket dcc = new enpkgDccPacket(0, 3, new byte[] { 0x03, 0x3F, 0x3C });
+            enpkgDccPacket dcc = new enpkgDccPacket(2, 3, new byte[] { 0x03, 0x3F, 0x3C });
             Assert.Equal(9, dcc.Data.Length);
+            Assert.Equal(2, dcc.Device_Address);
             Assert.Equal(7, dcc.Packet_Length);
             Assert.Equal(_DXDCNET_COMMAND_TYPE.T_COMMAND_DCC_PACKET, dcc.Command_Type);
             Assert.Equal(new byte[] { 0x03, 0x3F, 0x3C }, dcc.DCCPacket);

@@ -67,7 +67,7 @@ namespace EvneVia.V3
         {
             get { return Data[2] & 0x0F; }
             set {
-                if (value <= 16)
+                if (value < 16)
                 {
                     Data[2] = Convert.ToByte(Data[2] & 0xF0);
                     Data[2] = Convert.ToByte(Data[2] | Convert.ToByte(value));
@@ -370,7 +370,7 @@ namespace EvneVia.V3
             Data[1] = 0xFF;//长度字节置默认值
             if (length > 0) Packet_Length = length + 6 - 2;//len计数除去header(FFFF),除去所有 XOR
             Device_Type = _DXDCNET_DEVICE_TYPE.T_THROTTLE;
-            Device_Address = 0;
+            Device_Address = device_address;
             Command_Type = _DXDCNET_COMMAND_TYPE.T_COMMAND_DCC_PACKET;
             DCCPacket = packet;
             VerifyData();
@@ -882,12 +882,12 @@ namespace EvneVia.V3
             }
             set
             {
-                if (Is_Long_Address)
+                if (!Is_Long_Address)
                     Data[6] = Convert.ToByte(value % 256 & 0x7F);
                 else
                 {
                     Data[6] = Convert.ToByte(value % 256);
-                    Data[5] = Convert.ToByte(value / 256 & 0x3F);
+                    Data[5] = Convert.ToByte(value / 256 & 0x3F | 0x80);
                 }
             }
         }

@@ -109,7 +109,7 @@ namespace EvneVia.V2
 			}
 			set
 			{
-				if (value <= 16)
+				if (value < 16)
 				{
 					this.Data[2] = Convert.ToByte((Data[2] & 0xF0));
 					this.Data[2] = Convert.ToByte((Data[2] | Convert.ToByte(value)));

@@ -82,7 +82,7 @@ namespace EvneVia.V2
 				this.Packet_Length = length + 6 - 2;
 
 			this.Device_Type = _DXDCNET_DEVICE_TYPE.T_THROTTLE;
-			this.Device_Address = 0;
+			this.Device_Address = device_address;
 			this.Command_Type = _DXDCNET_COMMAND_TYPE.T_COMMAND_DCC_PACKET;
 			this.DCCPacket = packet;
 			this.VerifyData();

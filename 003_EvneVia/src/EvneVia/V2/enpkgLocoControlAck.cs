@@ -51,12 +51,12 @@ namespace EvneVia.V2
             }
             set
             {
-                if (Is_Long_Address)
+                if (!Is_Long_Address)
                     Data[6] = (byte)(value % 256 & 0x7F);
                 else
                 {
                     Data[6] = (byte)(value % 256);
-                    Data[5] = (byte)(value / 256 & 0x3F);
+                    Data[5] = (byte)(value / 256 & 0x3F | 0x80);
                 }
             }
         }

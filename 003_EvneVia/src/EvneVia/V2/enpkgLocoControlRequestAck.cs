@@ -6,7 +6,7 @@ namespace EvneVia.V2
     {
         public enpkgLocoControlRequestAck(bool long_address, UInt16 address, Byte throttle)
             :
-            base(9)
+            base(10)
         {
             Device_Type = _DXDCNET_DEVICE_TYPE.T_COMMAND_STATION;
             Device_Address = 0;

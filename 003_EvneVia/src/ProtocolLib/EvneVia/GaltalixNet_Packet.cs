@@ -66,12 +66,12 @@ namespace EvneVia.V1
         /// 数据包长度
         /// Packet.Data[2]低半字节
         /// </summary>
-        public int Packet_Length //合法长度取值范围为0~16 
+        public int Packet_Length //合法长度取值范围为0~15 
         {
             get { return Data[2] & 0x0F; }
             set
             {
-                if (value <= 16)
+                if (value < 16)
                 {
                     Data[2] = Convert.ToByte(Data[2] & 0xF0);
                     Data[2] = Convert.ToByte(Data[2] | Convert.ToByte(value));

@@ -101,7 +101,7 @@ namespace EvneVia.V3
             }
             set
             {
-                if (value <= 16)
+                if (value < 16)
                 {
                     Data[2] = Convert.ToByte(Data[2] & 0xF0);
                     Data[2] = Convert.ToByte(Data[2] | Convert.ToByte(value));
@@ -650,7 +650,7 @@ namespace EvneVia.V3
             if (length > 0)
                 Packet_Length = length + 6 - 2;
             Device_Type = _DXDCNET_DEVICE_TYPE.T_THROTTLE;
-            Device_Address = 0;
+            Device_Address = device_address;
             Command_Type = _DXDCNET_COMMAND_TYPE.T_COMMAND_DCC_PACKET;
             DCCPacket = packet;
             VerifyData();
@@ -1858,12 +1858,12 @@ namespace EvneVia.V3
             }
             set
             {
-                if (Is_Long_Address)
+                if (!Is_Long_Address)
                     Data[6] = Convert.ToByte(value % 256 & 0x7F);
                 else
                 {
                     Data[6] = Convert.ToByte(value % 256);
-                    Data[5] = Convert.ToByte(value / 256 & 0x3F);
+                    Data[5] = Convert.ToByte(value / 256 & 0x3F | 0x80);
                 }
 
             }
