@@ -40,6 +40,9 @@ namespace PellaVel.Tests
                     Assert.Equal(request.Data, sent.Single().Packet.Data);
 
                     IPEndPoint to = new IPEndPoint(IPAddress.Loopback, localPort);
+                    // 不含包头 FF FF 的数据被丢弃
+                    byte[] noise = { 1, 2, 7, 4, 5, 6, 7, 8, 9 };
+                    device.Send(noise, noise.Length, to);
                     byte[] first = new enpkgSwitchControl(1, 3, true).Data;
                     stranger.Send(first, first.Length, to);
 
@@ -124,6 +127,11 @@ namespace PellaVel.Tests
                 while (count < answer.Length)
                     count += stream.Read(buffer, count, buffer.Length - count);
                 Assert.Equal(answer, buffer.Take(count).ToArray());
+
+                // 端口已被占用时不在监听
+                Connection_Tcp second = new Connection_Tcp(port);
+                second.OpenConnection();
+                Assert.False(second.IsConnected);
 
                 byte[] packet = new enpkgAccessoryControl(1, 9, true, false).Data;
                 stream.Write(packet, 0, packet.Length);

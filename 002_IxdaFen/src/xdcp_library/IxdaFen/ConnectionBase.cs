@@ -106,7 +106,7 @@ namespace IxdaFen
                     if (i == buff.Length - 2)
                     {
                         clientBuffer = null;
-                        break;
+                        return dataList;
                     }
                 }
                 if (buff.Length < offset + 0x06)
@@ -184,8 +184,8 @@ namespace IxdaFen
                     }
                     if (i == buff.Length - 2)
                     {
-                        clientBuffer = null;
-                        break;
+                        clientBufferList[key] = null;
+                        return dataList;
                     }
                 }
                 if (buff.Length < offset + 0x06)

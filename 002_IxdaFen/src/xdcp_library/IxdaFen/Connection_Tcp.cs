@@ -69,7 +69,7 @@ namespace IxdaFen
             }
             catch
             {
-
+                isConnected = false;
             }
         }
 

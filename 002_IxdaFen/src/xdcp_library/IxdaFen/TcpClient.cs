@@ -69,17 +69,16 @@ namespace IxdaFen
         }
 
         /// <summary>
-        /// 客户端发送数据到当前连接客户端(线程方式发送)
+        /// 客户端发送数据到当前连接客户端(按调用顺序依次发送)
         /// </summary>
         /// <param name="data"></param>
         public void Send(byte[] data)
         {
-            Thread st = new Thread(SendThread);
-            st.Start(data);
+            SendThread(data);
         }
 
         /// <summary>
-        /// 发送数据的线程
+        /// 发送数据
         /// </summary>
         /// <param name="obj"></param>
         public void SendThread(object obj)
