@@ -83,6 +83,7 @@ namespace IxdaFen
                 sp.Close();
                 OnStatusChanged(this);
             }
+            CloseConnection();
 
             sp.PortName = ComName;
             sp.Open();
@@ -110,6 +111,8 @@ namespace IxdaFen
                     threadStatusCheck.Abort();
                 if (threadRecieveData != null && threadRecieveData.IsAlive)
                     threadRecieveData.Abort();
+                if (threadSerialSearch != null && threadSerialSearch.IsAlive)
+                    threadSerialSearch.Abort();
                 if (sp.IsOpen)
                 {
                     sp.Close();
@@ -154,6 +157,9 @@ namespace IxdaFen
         {
             threadSerialSearch = new Thread(CheckComStatusAutomatic);
             threadSerialSearch.Start();
+
+            threadRecieveData = new Thread(Recieve);
+            threadRecieveData.Start();
         }
 
         public void CheckComStatusAutomatic()
@@ -330,6 +336,11 @@ namespace IxdaFen
                     }
                     catch
                     {
+                        try
+                        {
+                            sp.Close();
+                        }
+                        catch { }
                         throttle_id = 0;
                         isConnected = false;
                         buffer.Clear();
