@@ -37,6 +37,10 @@ namespace PellaVel.Controls
 		{
 			InitializeComponent();
 			label_title.Content = "Indicator(" + index + ")";
+		}
+
+		private void UserControl_Loaded(object sender, RoutedEventArgs e)
+		{
 			GaltalixConnection.Conn_u.EventRecievePacket += Conn_Recieve_Packet;
 		}
 

@@ -16,6 +16,10 @@ namespace PellaVel.Controls {
 		public SmallIndicatorControl()
 		{
 			InitializeComponent();
+		}
+
+		private void UserControl_Loaded(object sender, RoutedEventArgs e)
+		{
 			GaltalixConnection.Conn_u.EventRecievePacket += Conn_Recieve_Packet;
 		}
 

@@ -32,14 +32,14 @@ namespace PellaVel.Controls
 
         private void btnLeft_Click(object sender, RoutedEventArgs e)
         {
-            delay = Convert.ToInt32(txtDelay.Text);
+            if (t.IsAlive || !int.TryParse(txtDelay.Text, out delay)) return;
             isLeft = true;
             SendAllControl();
         }
 
         private void btnRight_Click(object sender, RoutedEventArgs e)
         {
-            delay = Convert.ToInt32(txtDelay.Text);
+            if (t.IsAlive || !int.TryParse(txtDelay.Text, out delay)) return;
             isLeft = false;
             SendAllControl();
         }
