@@ -12,7 +12,7 @@ namespace EvneVia.V3
 		/// <returns></returns>
 		public static double DataToVoltage(byte data)
 		{
-			return ((double)data) * 0.1185;
+			return data * 0.1185;
 		}
 
 		public static byte VoltageToData(double data)
@@ -28,7 +28,7 @@ namespace EvneVia.V3
 		/// <returns>计算处理后的电流值</returns>
 		public static double DataToAmp(byte data)
 		{
-			return ((double)data) * 0.0111;
+			return data * 0.0111;
 		}
 
 		public static byte AmpToData(double data)
@@ -43,12 +43,12 @@ namespace EvneVia.V3
 		/// <returns>计算处理后的温度值</returns>
 		public static double DataToTemperature(byte data)
 		{
-			return (double)data;
+			return data;
 		}
 
 		public static byte TemperatureToData(double data)
 		{
-			return (byte)((double)data % 256d);
+			return (byte)(data % 256d);
 		}
 
 		/// <summary>
@@ -58,7 +58,7 @@ namespace EvneVia.V3
 		/// <returns></returns>
 		public static double DataToVoltageV2(byte data)
 		{
-			return (double)data * 0.1;
+			return data * 0.1;
 		}
 
 
@@ -69,7 +69,7 @@ namespace EvneVia.V3
 		/// <returns></returns>
 		public static double DataToAmpV2(byte data)
 		{
-			return ((double)data) * 0.1;
+			return data * 0.1;
 		}
 
 

@@ -137,19 +137,19 @@ namespace EvneVia.V3
             {
                 case _DXDCNET_COMMAND_TYPE.T_COMMAND_ACCESSORY_CONTROL:
                     //附件控制报文
-                    EvneVia.V3.enpkgAccessoryControl pkgAccessoryControl_0 = new EvneVia.V3.enpkgAccessoryControl(this);
+                    enpkgAccessoryControl pkgAccessoryControl = new enpkgAccessoryControl(this);
                     packet += "附件控制" +
-                        "-" + "模块" + "：" + pkgAccessoryControl_0.Device_Address +
-                        "-" + "端口" + "：" + pkgAccessoryControl_0.Target_Address +
-                        "-" + "状态" + "：" + pkgAccessoryControl_0.Is_Open +
-                        "-" + "方向" + "：" + pkgAccessoryControl_0.Is_Left;
+                        "-" + "模块" + "：" + pkgAccessoryControl.Device_Address +
+                        "-" + "端口" + "：" + pkgAccessoryControl.Target_Address +
+                        "-" + "状态" + "：" + pkgAccessoryControl.Is_Open +
+                        "-" + "方向" + "：" + pkgAccessoryControl.Is_Left;
                     break;
                 case _DXDCNET_COMMAND_TYPE.T_COMMAND_BOOSTERPOWER:
                     //电源控制指令
-                    EvneVia.V3.enpkgTrackPower pkgBoosterPower_0 = new EvneVia.V3.enpkgTrackPower(this);
+                    enpkgTrackPower pkgTrackPower = new enpkgTrackPower(this);
                     packet += "电源控制" +
-                        "-" + "模块" + "：" + pkgBoosterPower_0.Device_Address +
-                        "-" + "状态" + pkgBoosterPower_0.OUTPUT_V;
+                        "-" + "模块" + "：" + pkgTrackPower.Device_Address +
+                        "-" + "状态" + pkgTrackPower.OUTPUT_V;
                     break;
               
             }
