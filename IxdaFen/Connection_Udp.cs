@@ -21,8 +21,6 @@ namespace IxdaFen
         Socket udpSocket;
         Thread thread;
 
-        int sendDataLength = 0;
-
         public int LocalPort { get => localPort; set => localPort = value; }
         public bool RemoteOnline => remoteOnline;
         public int RemoteTimeout { set => remoteTimeout = value; }
@@ -70,11 +68,11 @@ namespace IxdaFen
         }
         public override void CloseConnection()
         {
-            if (!(thread == null))
+            if (thread != null)
                 if (thread.IsAlive)
                     thread.Abort();
             thread = null;
-            if (!(udpSocket == null))
+            if (udpSocket != null)
             {
                 udpSocket.Close();
                 udpSocket = null;
@@ -113,7 +111,7 @@ namespace IxdaFen
 
                     if (remotePoint != null)
                     {
-                        if ((!((IPEndPoint)remotePoint).Address.Equals(new IPAddress(0))) && (!ipRemotePoint.Equals((EndPoint)remotePoint)))
+                        if ((!((IPEndPoint)remotePoint).Address.Equals(new IPAddress(0))) && (!ipRemotePoint.Equals(remotePoint)))
                             continue;
                     }
 

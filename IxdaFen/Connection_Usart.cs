@@ -108,7 +108,7 @@ namespace IxdaFen
             sp.PortName = portname;
             sp.Open();
 
-            if (!(recieve_packet == null))
+            if (recieve_packet != null)
                 if (recieve_packet.IsAlive)
                     recieve_packet.Abort();
             recieve_packet = new Thread(new ThreadStart(Recieve_GaltalixNet));
@@ -300,7 +300,7 @@ namespace IxdaFen
         }
         public void CloseConnection()
         {
-            if (!(recieve_packet == null))
+            if (recieve_packet != null)
                 if (recieve_packet.IsAlive)
                     recieve_packet.Abort();
             sp.Close();
