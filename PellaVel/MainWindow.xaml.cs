@@ -442,11 +442,11 @@ namespace PellaVel
                     IPAddress server_ip = IPAddress.Parse(txtServerIp.Text.Trim());
                     int server_port = Int32.Parse(txtServerPort.Text);
 
-                    IPEndPoint remort = new IPEndPoint(server_ip, server_port);
+                    IPEndPoint remote = new IPEndPoint(server_ip, server_port);
 
                     int local_port = Int32.Parse(txtLocalPort.Text);
 
-                    GaltalixConnection.Conn_u.Connect(remort, local_port);
+                    GaltalixConnection.Conn_u.Connect(remote, local_port);
 
                     btnConnect.Content = "断开";
                     txtLocalPort.IsEnabled = false;
@@ -738,22 +738,22 @@ namespace PellaVel
             switch (chk.Name)
             {
                 case "chkLog":
-                    traceon = chkLog.IsChecked == true ? true : false;
+                    traceon = chkLog.IsChecked == true;
                     break;
                 case "chkRecv":
-                    showRecv = chkRecv.IsChecked == true ? true : false;
+                    showRecv = chkRecv.IsChecked == true;
                     break;
                 case "chkSend":
-                    showSend = chkSend.IsChecked == true ? true : false;
+                    showSend = chkSend.IsChecked == true;
                     break;
                 case "chk_status":
-                    showRecvstatus = chk_status.IsChecked == true ? true : false;
+                    showRecvstatus = chk_status.IsChecked == true;
                     break;
                 case "chk_block":
-                    showRecvblock = chk_block.IsChecked == true ? true : false;
+                    showRecvblock = chk_block.IsChecked == true;
                     break;
                 case "chk_other":
-                    showRecvother = chk_other.IsChecked == true ? true : false;
+                    showRecvother = chk_other.IsChecked == true;
                     break;
             }
 
@@ -772,22 +772,22 @@ namespace PellaVel
             switch (chk.Name)
             {
                 case "chkLog":
-                    traceon = chkLog.IsChecked == true ? true : false;
+                    traceon = chkLog.IsChecked == true;
                     break;
                 case "chkRecv":
-                    showRecv = chkRecv.IsChecked == true ? true : false;
+                    showRecv = chkRecv.IsChecked == true;
                     break;
                 case "chkSend":
-                    showSend = chkSend.IsChecked == true ? true : false;
+                    showSend = chkSend.IsChecked == true;
                     break;
                 case "chk_status":
-                    showRecvstatus = chk_status.IsChecked == true ? true : false;
+                    showRecvstatus = chk_status.IsChecked == true;
                     break;
                 case "chk_block":
-                    showRecvblock = chk_block.IsChecked == true ? true : false;
+                    showRecvblock = chk_block.IsChecked == true;
                     break;
                 case "chk_other":
-                    showRecvother = chk_other.IsChecked == true ? true : false;
+                    showRecvother = chk_other.IsChecked == true;
                     break;
             }
 

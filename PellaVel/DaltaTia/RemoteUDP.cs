@@ -64,10 +64,10 @@ namespace DaltaTia
         /// <param name="e">event data</param>
         void GaltalixCom_Sended_Packet(Object sender, GaltalixNetPacketEventArgs e)
         {
-            DaltaTiaPacketEventArgs ping = new DaltaTiaPacketEventArgs();
-            ping.Packet = e.Packet;
-            ping.Remote = e.Remote;
-            OnPackedSended(this, ping);
+            DaltaTiaPacketEventArgs args = new DaltaTiaPacketEventArgs();
+            args.Packet = e.Packet;
+            args.Remote = e.Remote;
+            OnPackedSended(this, args);
         }
 
         /// <summary>
@@ -77,10 +77,10 @@ namespace DaltaTia
         /// <param name="e">event data</param>
         void GaltalixCom_Recieve_Packet(Object sender, GaltalixNetPacketEventArgs e)
         {
-            DaltaTiaPacketEventArgs ping = new DaltaTiaPacketEventArgs();
-            ping.Packet = e.Packet;
-            ping.Remote = e.Remote;
-            OnPacketRecieved(this, ping);
+            DaltaTiaPacketEventArgs args = new DaltaTiaPacketEventArgs();
+            args.Packet = e.Packet;
+            args.Remote = e.Remote;
+            OnPacketRecieved(this, args);
         }
 
         /// <summary>

@@ -1220,7 +1220,7 @@ namespace EvneVia
             /// <param name="data">原始數據</param>
             public static double DataToVoltage(byte data)
             {
-                return (double)(data * 0.1185);
+                return data * 0.1185;
             }
             /// <summary>
             /// 轉換實際電壓為Data
@@ -1236,7 +1236,7 @@ namespace EvneVia
             /// <param name="data">原始數據</param>
             public static double DataToAmp(byte data)
             {
-                return (double)(data * 0.0111);
+                return data * 0.0111;
             }
             /// <summary>
             /// 轉換實際電流為Data
@@ -1269,7 +1269,7 @@ namespace EvneVia
             /// <param name="data">原始數據</param>
             public static double DataToVoltageV2(byte data)
             {
-                return (double)(data * 0.1);
+                return data * 0.1;
             }
             /// <summary>
             /// 轉換Data為實際電流,第二版計算
@@ -1277,7 +1277,7 @@ namespace EvneVia
             /// <param name="data">原始數據</param>
             public static double DataToAmpV2(byte data)
             {
-                return (double)(data * 0.1);
+                return data * 0.1;
             }
         }
     }
