@@ -103,7 +103,7 @@ namespace PellaVel.Controls
         void SendControl(ushort address, bool On)
         {
             EvneVia.V3.enpkgAccessoryControl packet;
-            packet = new EvneVia.V3.enpkgAccessoryControl((byte)1, address, On, true);
+            packet = new EvneVia.V3.enpkgAccessoryControl(1, address, On, true);
             GaltalixConnection.Conn_u.Send(packet);
         }
         #endregion

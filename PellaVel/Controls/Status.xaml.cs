@@ -255,7 +255,7 @@ namespace PellaVel.Controls
                     str_status += "电源" + (value.BOOSTER_ON == _DXDCNET_BOOSTER_POWER.ON ? " ON" : " OFF");
                     if (value.BOOSTER_ON == _DXDCNET_BOOSTER_POWER.ON)
                     {
-                        str_status += " 模式" + (value.BOOSTER_MODE == default(_DXDCNET_BOOSTER_OUTPUT_MODE) ? " DCC" : " DC");
+                        str_status += " 模式" + (value.BOOSTER_MODE == _DXDCNET_BOOSTER_OUTPUT_MODE.V_DCC ? " DCC" : " DC");
                         if (value.BOOSTER_MODE == _DXDCNET_BOOSTER_OUTPUT_MODE.V_DC)
                             str_status += (value.BOOSTER_DC_DIR == _DXDCNET_BOOSTER_DC_DIRECTION.POSITIVE ? " 正向" : " 反向");
                     }
