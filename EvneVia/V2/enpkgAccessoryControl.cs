@@ -56,7 +56,7 @@ namespace EvneVia.V2
 		{
 			get
 			{
-				return Convert.ToUInt16((this.Data[6] & 127) * 256 + this.Data[5]);
+				return Convert.ToUInt16((this.Data[6] & 0x7F) * 256 + this.Data[5]);
 			}
 			set
 			{
@@ -76,7 +76,7 @@ namespace EvneVia.V2
 				if (value)
 					this.Data[7] |= 0x80;
 				else
-					this.Data[7] &= 127;
+					this.Data[7] &= 0x7F;
 			}
 		}
 

@@ -100,7 +100,7 @@ namespace EvneVia.V2
 		{
 			get
 			{
-				return Convert.ToUInt16((this.Data[7] & 127) * 256 + this.Data[6]);
+				return Convert.ToUInt16((this.Data[7] & 0x7F) * 256 + this.Data[6]);
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace EvneVia.V2
 		{
 			get
 			{
-				return Convert.ToUInt16((this.Data[11] & 127) * 256 + this.Data[10]);
+				return Convert.ToUInt16((this.Data[11] & 0x7F) * 256 + this.Data[10]);
 			}
 		}
 	}

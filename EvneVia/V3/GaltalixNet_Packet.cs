@@ -1539,14 +1539,14 @@ namespace EvneVia.V3
             get
             {
 
-                return Convert.ToString((Data[8] & 240) >> 4, 2).PadLeft(4, '0') + "_" +
-                Convert.ToString((Data[8] & 15), 2).PadLeft(4, '0') + "_" +
-                Convert.ToString((Data[9] & 240) >> 4, 2).PadLeft(4, '0') + "_" +
-                Convert.ToString((Data[9] & 15), 2).PadLeft(4, '0') + "_" +
-                Convert.ToString((Data[10] & 240) >> 4, 2).PadLeft(4, '0') + "_" +
-                Convert.ToString((Data[10] & 15), 2).PadLeft(4, '0') + "_" +
-                Convert.ToString((Data[11] & 240) >> 4, 2).PadLeft(4, '0') + "_" +
-                Convert.ToString((Data[11] & 15), 2).PadLeft(4, '0') + "(1)";
+                return Convert.ToString((Data[8] & 0xF0) >> 4, 2).PadLeft(4, '0') + "_" +
+                Convert.ToString((Data[8] & 0x0F), 2).PadLeft(4, '0') + "_" +
+                Convert.ToString((Data[9] & 0xF0) >> 4, 2).PadLeft(4, '0') + "_" +
+                Convert.ToString((Data[9] & 0x0F), 2).PadLeft(4, '0') + "_" +
+                Convert.ToString((Data[10] & 0xF0) >> 4, 2).PadLeft(4, '0') + "_" +
+                Convert.ToString((Data[10] & 0x0F), 2).PadLeft(4, '0') + "_" +
+                Convert.ToString((Data[11] & 0xF0) >> 4, 2).PadLeft(4, '0') + "_" +
+                Convert.ToString((Data[11] & 0x0F), 2).PadLeft(4, '0') + "(1)";
             }
         }
 

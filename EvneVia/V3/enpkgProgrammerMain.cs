@@ -87,7 +87,7 @@ namespace EvneVia.V3
             {
                 if ((Programmer_Mode == _DXDCNET_PROGRAMMER_MODE.T_PAGE_CHECK_MODE) |
                     (Programmer_Mode == _DXDCNET_PROGRAMMER_MODE.T_PAGE_WRITE_MODE))
-                    Data[5] = (byte)((((byte)value) & 7) << 2 | (Data[5] & 227));         //3 bit register in Page mode
+                    Data[5] = (byte)((((byte)value) & 7) << 2 | (Data[5] & 0xE3));         //3 bit register in Page mode
                 else
                 {
                     Data[5] = (byte)((byte)(value / 256) & 3 | (Data[5] & 0xFC));      //first 2 bits are MSB in normal mode
@@ -104,7 +104,7 @@ namespace EvneVia.V3
             }
             set
             {
-                Data[5] = (byte)((((byte)value) & 7) << 2 | (Data[5] & 227));
+                Data[5] = (byte)((((byte)value) & 7) << 2 | (Data[5] & 0xE3));
             }
         }
 

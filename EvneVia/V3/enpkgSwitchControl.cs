@@ -41,7 +41,7 @@ namespace EvneVia.V3
 		{
 			get
 			{
-				return Convert.ToUInt16((this.Data[5] & 127) * 256 + this.Data[6]);
+				return Convert.ToUInt16((this.Data[5] & 0x7F) * 256 + this.Data[6]);
 			}
 			set
 			{
@@ -61,7 +61,7 @@ namespace EvneVia.V3
 				if (value)
 					this.Data[7] |= 0x80;
 				else
-					this.Data[7] &= 127;
+					this.Data[7] &= 0x7F;
 			}
 		}
 

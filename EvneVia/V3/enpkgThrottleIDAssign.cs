@@ -70,11 +70,11 @@ namespace EvneVia.V3
 		{
 			get
 			{
-				return Convert.ToByte(this.Data[9] & 127);
+				return Convert.ToByte(this.Data[9] & 0x7F);
 			}
 			set
 			{
-				this.Data[9] = Convert.ToByte(value & 127);
+				this.Data[9] = Convert.ToByte(value & 0x7F);
 			}
 		}
 	}

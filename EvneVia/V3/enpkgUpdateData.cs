@@ -50,7 +50,7 @@ namespace EvneVia.V3
 				if (value)
 					this.Data[5] |= 0x80;
 				else
-					this.Data[5] &= 127;
+					this.Data[5] &= 0x7F;
 			}
 		}
 
@@ -58,11 +58,11 @@ namespace EvneVia.V3
 		{
 			get
 			{
-				return (byte)(this.Data[5] & 127);
+				return (byte)(this.Data[5] & 0x7F);
 			}
 			set
 			{
-				this.Data[5] = (byte)((this.Data[5] & 0x80) | value & 127);
+				this.Data[5] = (byte)((this.Data[5] & 0x80) | value & 0x7F);
 			}
 		}
 

@@ -78,11 +78,11 @@ namespace EvneVia.V3
 		{
 			get
 			{
-				return (_DXDCNET_UPDATE_MODE)(byte)((this.Data[5] & 112) >> 4);
+				return (_DXDCNET_UPDATE_MODE)(byte)((this.Data[5] & 0x70) >> 4);
 			}
 			set
 			{
-				this.Data[5] = (byte)(((byte)value << 4) | (this.Data[5] & 143));
+				this.Data[5] = (byte)(((byte)value << 4) | (this.Data[5] & 0x8F));
 			}
 		}
 
@@ -90,11 +90,11 @@ namespace EvneVia.V3
 		{
 			get
 			{
-				return (_DXDCNET_DEVICE_TYPE)(byte)(this.Data[5] & 15);
+				return (_DXDCNET_DEVICE_TYPE)(byte)(this.Data[5] & 0x0F);
 			}
 			set
 			{
-				this.Data[5] = (byte)((byte)value | (this.Data[5] & 240));
+				this.Data[5] = (byte)((byte)value | (this.Data[5] & 0xF0));
 			}
 		}
 

@@ -61,11 +61,11 @@ namespace EvneVia.V3
 		{
 			get
 			{
-				return (_DXDCNET_DEVICE_TYPE)(byte)(this.Data[5] & 15);
+				return (_DXDCNET_DEVICE_TYPE)(byte)(this.Data[5] & 0x0F);
 			}
 			set
 			{
-				this.Data[5] = (byte)((byte)value | (this.Data[5] & 240));
+				this.Data[5] = (byte)((byte)value | (this.Data[5] & 0xF0));
 			}
 		}
 
