@@ -59,7 +59,7 @@ namespace PellaVel.Controls
 
             for (int i = 1; i <= 40; i++)
             {
-                var item = filed.FindName("S" + i.ToString("00"));
+                var item = grid.FindName("S" + i.ToString("00"));
                 if (item != null)
                 {
                     var ck = (CheckBox)item;
