@@ -146,8 +146,8 @@ namespace EvneVia.V2
 					str += "附件控制-模块：" + pkgAccessoryControl.Device_Address.ToString() + "-端口：" + pkgAccessoryControl.Target_Address.ToString() + "-状态：" + pkgAccessoryControl.Is_Open.ToString() + "-方向：" + pkgAccessoryControl.Is_Left.ToString();
 					break;
 				case _DXDCNET_COMMAND_TYPE.T_COMMAND_BOOSTERPOWER:
-					enpkgTrackPower pgkTrackPower = new enpkgTrackPower(this);
-					str += "电源控制-模块：" + pgkTrackPower.Device_Address.ToString() + "-状态" + pgkTrackPower.OUTPUT_V.ToString();
+					enpkgTrackPower pkgTrackPower = new enpkgTrackPower(this);
+					str += "电源控制-模块：" + pkgTrackPower.Device_Address.ToString() + "-状态" + pkgTrackPower.OUTPUT_V.ToString();
 					break;
 			}
 			str += "[";
