@@ -77,7 +77,7 @@ namespace EvneVia.V1
             }
             set 
             {
-                for (int i = 0; i < value.Length; i++)
+                for (int i = 0; i < value.Length && i < 8; i++)
                 {
                     if (value[i])
                         Data[7] |= Convert.ToByte(1 << i);

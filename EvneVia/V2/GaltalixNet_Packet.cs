@@ -114,6 +114,8 @@ namespace EvneVia.V2
 					this.Data[2] = Convert.ToByte((Data[2] & 0xF0));
 					this.Data[2] = Convert.ToByte((Data[2] | Convert.ToByte(value)));
 				}
+				else
+					throw new ArgumentOutOfRangeException("value");
 			}
 		}
 

@@ -32,11 +32,11 @@ namespace PellaVel.Tests
             Assert.True(ChecksumHolds(pkg));
             Assert.Equal("FF FF 16 05 22 07 03 35", pkg.ToDataString());
 
-            // 类型与长度共用一个字节, 互不覆盖; 超过 15 的长度不写入 (旧版本亦然)
+            // 类型与长度共用一个字节, 互不覆盖; 超过 15 的长度被拒绝, 不写入 (旧版本 V1 不写入)
             pkg.Device_Type = _DXDCNET_DEVICE_TYPE.T_SPECIAL;
-            pkg.Packet_Length = 17;
+            Assert.Throws<ArgumentOutOfRangeException>(() => pkg.Packet_Length = 17);
             Assert.Equal(0xF6, pkg.Data[2]);
-            pkg.Packet_Length = 16;
+            Assert.Throws<ArgumentOutOfRangeException>(() => pkg.Packet_Length = 16);
             Assert.Equal(0xF6, pkg.Data[2]);
             EvneVia.V1.GaltalixNet_Packet v1 = new EvneVia.V1.GaltalixNet_Packet();
             v1.Packet_Length = 16;
@@ -117,6 +117,10 @@ namespace PellaVel.Tests
             Assert.Equal(f, function.Function.Take(5).ToArray());
             function.Function = new bool[] { false };
             Assert.Equal(0x14, function.Data[8]);
+            // 旧版本小车控制: 第 8 个以后的功能不在功能字节中
+            bool[] carFunction = new bool[13];
+            carFunction[0] = carFunction[8] = true;
+            Assert.Equal(0x01, new EvneVia.V1.enpkgCarControl(1, 2, 3, carFunction).Data[7]);
 
             enpkgLocoControlRequestAck ack = new enpkgLocoControlRequestAck(true, 1000, 5);
             Assert.Equal(10, ack.Data.Length);
@@ -297,6 +301,8 @@ namespace PellaVel.Tests
             Assert.Equal(_DXDCNET_COMMAND_TYPE.T_COMMAND_DCC_PACKET, dcc.Command_Type);
             Assert.Equal(new byte[] { 0x03, 0x3F, 0x3C }, dcc.DCCPacket);
             Assert.True(ChecksumHolds(dcc));
+            // 长度半字节装不下 12 字节的 DCC 包: 报错, 而不是发出没有数据的包
+            Assert.Throws<ArgumentOutOfRangeException>(() => new enpkgDccPacket(2, 12, new byte[12]));
         }
     }
 }

@@ -72,6 +72,8 @@ namespace EvneVia.V3
                     Data[2] = Convert.ToByte(Data[2] & 0xF0);
                     Data[2] = Convert.ToByte(Data[2] | Convert.ToByte(value));
                 }
+                else
+                    throw new ArgumentOutOfRangeException("value");
             }
         }
         /// <summary>
