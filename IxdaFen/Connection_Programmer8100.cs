@@ -623,7 +623,7 @@ namespace IxdaFen
                 Send(Packet);
                 int ji;
                 int tout = 35;
-                if (cv_address == 7 && cv_value == 8)
+                if (cv_address == 7 && cv_bit_address == 3 && cv_bit_value)
                     tout = 100;
                 ack_count = 0;
                 for (ji = 0; ji < tout; ji++)

@@ -85,7 +85,10 @@ namespace IxdaFen
                     connection.OnRelease += new DataReleaseEventHandler(this.OnRelease);
                     connection.OnSend += new DataSendEventHandler(this.OnSend);
                     Console.WriteLine("( " + connection.remote.ToString() + " ) 建立连接");
-                    connectionPool.Add(connection);
+                    lock (connectionPool)
+                    {
+                        connectionPool.Add(connection);
+                    }
                 }
                 catch
                 {
@@ -163,9 +166,12 @@ namespace IxdaFen
                 if (connectionPool.Count > 0)
                 {
                     Thread.Sleep(delay);
-                    foreach (TcpClient con in connectionPool)
+                    lock (connectionPool)
                     {
-                        con.Send(data);
+                        foreach (TcpClient con in connectionPool)
+                        {
+                            con.Send(data);
+                        }
                     }
                     return true;
                 }

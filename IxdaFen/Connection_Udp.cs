@@ -53,13 +53,22 @@ namespace IxdaFen
         }
         public override void OpenConnection()
         {
+            CloseConnection();
             udpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             uint IOC_IN = 0x80000000;
             uint IOC_VENDOR = 0x18000000;
             uint SIO_UDP_CONNRESET = IOC_IN | IOC_VENDOR | 12;
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
                 udpSocket.IOControl((int)SIO_UDP_CONNRESET, new byte[] { Convert.ToByte(false) }, null);
-            udpSocket.Bind(ipLocalPoint);
+            try
+            {
+                udpSocket.Bind(ipLocalPoint);
+            }
+            catch
+            {
+                CloseConnection();
+                throw;
+            }
             Console.Out.WriteLine("建立UDP监听在{0}:{1}", ipLocalPoint.Address.ToString(), ipLocalPoint.Port);
             isConnected = true;
 
@@ -160,7 +169,7 @@ namespace IxdaFen
             if (udpSocket !=null)
             {
                 if (data == null) return false;
-                else if (!remote.Address.Equals(new IPAddress(0)))
+                else if (remote != null && !remote.Address.Equals(new IPAddress(0)))
                 {
                     Thread.Sleep(delay);
                     try
@@ -198,8 +207,7 @@ namespace IxdaFen
             {
                 if (IsConnected)
                 {
-                    Send(data);
-                    return true;
+                    return Send(data);
                 }
                 else return false;
             }

@@ -19,6 +19,7 @@ namespace IxdaFen
 
         uint total_recieve = 0;
         uint recieve_bytes = 0;
+        object bytes_lock = new object();
         uint send_bytes = 0;
 
         byte throttle_id = 0;
@@ -75,7 +76,7 @@ namespace IxdaFen
         public string SerialPortName
         {
             get { return sp.PortName; }
-            set { try { sp.PortName = value; } catch { } }
+            set { sp.PortName = value; }
         }
         public bool SerialOpen
         {
@@ -210,7 +211,8 @@ namespace IxdaFen
                                         //Mac回复
                                         case _DXDCNET_COMMAND_TYPE.DC_RESPONSE_MAC_ADDRESS:
                                             //统计接收量
-                                            recieve_bytes += (uint)pkt.Packet_Length;
+                                            lock (bytes_lock)
+                                                recieve_bytes += (uint)pkt.Packet_Length;
                                             //判断
                                             if ((pkt.Device_Type == _DXDCNET_DEVICE_TYPE.DT_PC) | (pkt.Device_Type == _DXDCNET_DEVICE_TYPE.DT_Connect))
                                             {
@@ -238,7 +240,8 @@ namespace IxdaFen
                                             break;
                                         case _DXDCNET_COMMAND_TYPE.DC_RESPONSE_VESION_REQUEST:
                                             //统计接收量
-                                            recieve_bytes += (uint)pkt.Packet_Length;
+                                            lock (bytes_lock)
+                                                recieve_bytes += (uint)pkt.Packet_Length;
                                             HardwareVersion = pkt.Data[5];
                                             SoftwareVersion = Convert.ToUInt32(pkt.Data[6] * (0x1000000) + pkt.Data[7] * (0x10000) + pkt.Data[8] * (0x100) + pkt.Data[9]);
                                             Type = Convert.ToUInt16(pkt.Data[10] * (0x100) + pkt.Data[11]);
@@ -251,7 +254,8 @@ namespace IxdaFen
                                             break;
                                         case _DXDCNET_COMMAND_TYPE.DC_ASSIGN_THROTTLE_ID:
                                             //统计接收量
-                                            recieve_bytes += (uint)pkt.Packet_Length;
+                                            lock (bytes_lock)
+                                                recieve_bytes += (uint)pkt.Packet_Length;
                                             enpkgThrottleIDAssign thidpkt = new enpkgThrottleIDAssign(pkt);
                                             if ((thidpkt.Mac_Head[0] == connectDeviceMAC[11]) && (thidpkt.Mac_Head[1] == connectDeviceMAC[10]) && (thidpkt.Mac_Head[2] == (connectDeviceMAC[9] & 0x1F)) && (thidpkt.Mac_Head[3] == connectDeviceMAC[8]))
                                             {
@@ -288,12 +292,14 @@ namespace IxdaFen
             GaltalixNetPacketEventArgs pkt = new GaltalixNetPacketEventArgs();
             pkt.Packet = (GaltalixNet_Packet)dxp;
             //统计接收量
-            recieve_bytes += (uint)pkt.Packet.Data.Length;
+            lock (bytes_lock)
+                recieve_bytes += (uint)pkt.Packet.Data.Length;
             PacketRecieved?.Invoke(this, pkt);
         }
         public void Test_Recieve(GaltalixNet_Packet pkt)
         {
-            recieve_bytes += (uint)pkt.Data.Length;
+            lock (bytes_lock)
+                recieve_bytes += (uint)pkt.Data.Length;
             GaltalixNetPacketEventArgs e = new GaltalixNetPacketEventArgs();
             e.Packet = pkt;
             PacketRecieved?.Invoke(this, e);
@@ -329,6 +335,7 @@ namespace IxdaFen
                 sp.Write(data, 0, data.Length);
                 send_bytes += (uint)data.Length;
                 GaltalixNetPacketEventArgs e = new GaltalixNetPacketEventArgs();
+                e.Packet = new GaltalixNet_Packet();
                 e.Packet.Data = data;
                 PackedSended?.Invoke(this, e);
                 return true;

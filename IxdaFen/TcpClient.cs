@@ -97,6 +97,7 @@ namespace IxdaFen
             catch (Exception e)
             {
                 Console.WriteLine("發送失敗" + e.Message);
+                throw;
             }
         }
 

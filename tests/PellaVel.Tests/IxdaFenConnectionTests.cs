@@ -4,6 +4,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using EvneVia.V3;
 using IxdaFen;
 using Xunit;
@@ -98,6 +99,22 @@ namespace PellaVel.Tests
         }
 
         [Fact]
+        public void Udp_WithoutRemote_SendAndGroupSendReportFailure()
+        {
+            Connection_Udp conn = new Connection_Udp(Loopback.FreeUdpPort());
+            conn.OpenConnection();
+            try
+            {
+                Assert.False(conn.Send(new byte[] { 0xFF, 0xFF }));
+                Assert.False(conn.Send(new ArrayList { new enpkgSwitchControl(1, 3, true) }));
+            }
+            finally
+            {
+                conn.CloseConnection();
+            }
+        }
+
+        [Fact]
         public void Tcp_RaisesClientPackets_SendsToClients_Closes()
         {
             int port;
@@ -143,6 +160,32 @@ namespace PellaVel.Tests
                 Assert.False(server.IsConnected);
                 Assert.Equal(1, statusChanges);
                 Assert.Equal(0, stream.Read(buffer, 0, buffer.Length));
+            }
+        }
+
+        [Fact]
+        public void TcpClient_WriteToClosedPeerThrows()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            IxdaFen.TcpClient client = new IxdaFen.TcpClient(IPAddress.Loopback.ToString(), ((IPEndPoint)listener.LocalEndpoint).Port);
+            listener.AcceptTcpClient().Close();
+            listener.Stop();
+            try
+            {
+                byte[] data = new enpkgSwitchControl(1, 3, true).Data;
+                Assert.ThrowsAny<Exception>(() =>
+                {
+                    for (int i = 0; i < 50; i++)
+                    {
+                        client.Send(data);
+                        Thread.Sleep(20);
+                    }
+                });
+            }
+            finally
+            {
+                client.CloseConnection();
             }
         }
     }
