@@ -239,8 +239,6 @@ namespace PellaVel
                 else
                     msg = e.Packet.ToString();
 
-                msg = e.Packet.ToString();
-
                 if (showRecv && showRecvblock)
                 {
                     lock (msgList)
@@ -375,7 +373,7 @@ namespace PellaVel
                     }
                 }
 
-                if (listViewLog.Items.Count >= log_show_count && listViewLog.Items.Count > 0)
+                while (listViewLog.Items.Count >= log_show_count && listViewLog.Items.Count > 0)
                     listViewLog.Items.RemoveAt(listViewLog.Items.Count - 1);
 
                 ListViewItem item = new ListViewItem();
@@ -454,7 +452,7 @@ namespace PellaVel
                 }
                 catch (Exception ex)
                 {
-                    Console.WriteLine("Connect Exception : " + ex.Message);
+                    MessageBox.Show("Connect Exception : " + ex.Message);
                 }
             }
             else

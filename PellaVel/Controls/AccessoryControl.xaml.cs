@@ -26,7 +26,7 @@ namespace PellaVel.Controls
 
                 GaltalixConnection.Conn_u.Send(pkg);
             }
-            catch { }
+            catch { MessageBox.Show("地址错误"); }
         }
 
         private void checkBox2_Click(object sender, RoutedEventArgs e)
@@ -37,7 +37,7 @@ namespace PellaVel.Controls
 
                 GaltalixConnection.Conn_u.Send(pkg);
             }
-            catch { }
+            catch { MessageBox.Show("地址错误"); }
         }
 
         private void button1_Click(object sender, RoutedEventArgs e)

@@ -118,7 +118,10 @@ namespace PellaVel.Controls
             {
                 try
                 {
-                    card = Convert.ToInt32(card_num.Text);
+                    int address = Convert.ToInt32(card_num.Text);
+                    if (address < 1)
+                        throw new ArgumentOutOfRangeException("address");
+                    card = address;
                     LoadCard(card);
                 }
                 catch

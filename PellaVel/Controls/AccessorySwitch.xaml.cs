@@ -104,7 +104,10 @@ namespace PellaVel.Controls
             {
                 try
                 {
-                    card_address = Convert.ToInt32(textBox.Text);
+                    int address = Convert.ToInt32(textBox.Text);
+                    if (address < 1)
+                        throw new ArgumentOutOfRangeException("address");
+                    card_address = address;
                     LoadControl();
                 }
                 catch
