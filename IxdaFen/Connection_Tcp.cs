@@ -141,6 +141,7 @@ namespace IxdaFen
                     {
                         con.CloseConnection();
                     }
+                    connectionPool.Clear();
                 }
             }
             server.Stop();

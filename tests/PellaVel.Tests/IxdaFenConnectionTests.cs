@@ -161,6 +161,21 @@ namespace PellaVel.Tests
                 Assert.Equal(1, statusChanges);
                 Assert.Equal(0, stream.Read(buffer, 0, buffer.Length));
             }
+
+            // 再次监听: 关闭前的客户端不留在连接池中, 新客户端收到数据
+            server.OpenConnection();
+            try
+            {
+                using (System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient())
+                {
+                    client.Connect(IPAddress.Loopback, port);
+                    Assert.True(Loopback.WaitFor(() => server.Send(new enpkgSwitchControl(1, 3, true))));
+                }
+            }
+            finally
+            {
+                server.CloseConnection();
+            }
         }
 
         [Fact]
