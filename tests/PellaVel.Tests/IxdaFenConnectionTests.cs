@@ -189,7 +189,7 @@ namespace PellaVel.Tests
             try
             {
                 byte[] data = new enpkgSwitchControl(1, 3, true).Data;
-                Assert.ThrowsAny<Exception>(() =>
+                Assert.ThrowsAny<System.IO.IOException>(() =>
                 {
                     for (int i = 0; i < 50; i++)
                     {
